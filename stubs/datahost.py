@@ -13,7 +13,7 @@ class Handler(BaseHTTPRequestHandler):
     def do_GET(self):
         name = os.path.basename(urlsplit(self.path).path)
         path = os.path.join(FOLDER, name)
-        if not name or not os.path.isfile(path):
+        if not os.path.isfile(path):
             self.send_error(404)
             return
         with open(path, "rb") as f:
