@@ -63,18 +63,18 @@ namespace PizzaPieII
                         ToppingList.Add(toppingKey, 1);
                     }
                 }
-                List<toppingsSorted> topToPring = new List<toppingsSorted>();
+                List<toppingsSorted> topToPrint = new List<toppingsSorted>();
                 toppingsSorted tosort;
                 foreach (DictionaryEntry de in ToppingList)
                 {
                     tosort = new toppingsSorted();
                     tosort.SortKey = (int)(de.Value);
                     tosort.SortTopping = (string)(de.Key);
-                    topToPring.Add(tosort);
+                    topToPrint.Add(tosort);
                 }
                 // With 30 entries, SortIndex is 9 and the loop prints indices 29 down to 10, which
                 // is 20 lines. With fewer than 21 entries, every entry except index 0 is printed.
-                int SortIndex =  topToPring.Count - 1 ;
+                int SortIndex =  topToPrint.Count - 1 ;
                 if (SortIndex < 20)
                 {
                     SortIndex = 0;
@@ -84,11 +84,11 @@ namespace PizzaPieII
                 }
                 // The sort is ascending by count, so the most frequent combinations come last. The
                 // order among equal counts is not fixed.
-                topToPring.Sort((x, y) => x.SortKey.CompareTo(y.SortKey));
+                topToPrint.Sort((x, y) => x.SortKey.CompareTo(y.SortKey));
                 int printNo = 1;
-                for (int I = topToPring.Count - 1; I > SortIndex ; I--)
+                for (int I = topToPrint.Count - 1; I > SortIndex ; I--)
                 {
-                    System.Console.WriteLine("{0} -> {1} -> {2}", topToPring[I].SortTopping, printNo, topToPring[I].SortKey);
+                    System.Console.WriteLine("{0} -> {1} -> {2}", topToPrint[I].SortTopping, printNo, topToPrint[I].SortKey);
                     printNo++;
                 }
 
