@@ -103,21 +103,21 @@ namespace PizzaPieII
         }
         public static string fn_String_Together_topping(string[] PizzaToppings)
         {
-            string _toppping = @"";
+            string _topping = @"";
             // This sorts the caller's array in place. The sorting makes the key independent of
             // order, so ["b","a"] and ["a","b"] both become "a, b".
             Array.Sort(PizzaToppings);
             for (int I = 0; I < PizzaToppings.Length; I++)
             {
-                _toppping = _toppping + PizzaToppings[I]+", ";
+                _topping = _topping + PizzaToppings[I]+", ";
             }
             // An empty toppings array produces an empty-string key.
-            if (_toppping.Length > 0)
+            if (_topping.Length > 0)
             {
-                return _toppping.Substring(0, _toppping.Length - 2); // Get rid of the extra ", " 
+                return _topping.Substring(0, _topping.Length - 2); // Get rid of the extra ", " 
             }
             else {
-                return _toppping;
+                return _topping;
             }
         }
     }
